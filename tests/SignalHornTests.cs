@@ -11,7 +11,7 @@ using Xunit;
 public class SignalHornTests
 {
     private static readonly StringWriter Log = new StringWriter();
-    private static readonly string Sound = Path.Combine(BepInEx.Paths.PluginPath, "Sounds", "horn.wav");
+    private static readonly string Sound = Path.Combine(BepInEx.Paths.PluginPath, "SignalHorn", "horn.wav");
     private static readonly byte[] Samples = Enumerable.Range(0, 4000).Select(i => (byte)(i % 200 + 20)).ToArray();
     private static readonly Player Player = new Player();
     private static readonly string Loaded;

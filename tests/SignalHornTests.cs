@@ -86,6 +86,9 @@ public class SignalHornTests
         for (var i = 0; i < 50 && played.Length < 3000; i++)
         {
             Thread.Sleep(100);
+            // Mono's sound device writes played.raw out when its finalizer closes it.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             if (File.Exists("played.raw")) played = File.ReadAllBytes("played.raw");
         }
         Assert.Equal(Samples.Take(3000), played.Take(3000));
